@@ -44,16 +44,16 @@ internal partial class Module1
 	[SecurityCritical]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	public static extern unsafe void* EncodePointer(void* Ptr);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("msvcp100.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void Orphan_all(std._Container_base0* container);
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe std.locale.id* locale_id_construct(std.locale.id* id, uint value);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glLoadIdentity();
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("msvcrt.dll", EntryPoint = "malloc")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* @new(uint size);
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -62,34 +62,34 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int __CxxDetectRethrow(void* exception);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glEnable(uint cap);
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void _CxxThrowException(void* exceptionObject, _s__ThrowInfo* throwInfo);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void glVertexPointer(int size, uint type, int stride, void* pointer);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glMatrixMode(uint mode);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glScalef(float x, float y, float z);
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void __CxxUnregisterExceptionObject(void* exceptionObject, int result);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("msvcrt.dll", EntryPoint = "free")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void delete(void* block);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glTexCoord2d(double s, double t);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glPushMatrix();
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glDisableClientState(uint array);
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -98,43 +98,43 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void ReleaseNativeBlock(void* block);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glPopMatrix();
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe sbyte* strncpy(sbyte* destination, sbyte* source, uint count);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glColor4f(float red, float green, float blue, float alpha);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glDrawArrays(uint mode, int first, int count);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void glColorPointer(int size, uint type, int stride, void* pointer);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glBegin(uint mode);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glDisable(uint cap);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glBindTexture(uint target, uint texture);
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int __CxxRegisterExceptionObject(void* exceptionPointers, void* storage);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glEnd();
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("msvcrt.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* malloc(uint size);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glOrtho(double left, double right, double bottom, double top, double zNear, double zFar);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("msvcrt.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* memmove(void* destination, void* source, uint count);
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -152,27 +152,30 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe sbyte* Winerror_map(int errorCode);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glVertex2f(float x, float y);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void glEnableClientState(uint array);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("msvcrt.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void free(void* block);
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* new_array(uint size);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("opengl32.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void glDeleteTextures(int count, uint* textures);
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern double round(double value);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe byte VidColorFill_MMX(ImageBuffer* img, uint color);
+	internal static unsafe byte VidColorFill_MMX(ImageBuffer* img, uint color)
+	{
+		VidColorFill_C(img, color);
+		return 1;
+	}
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* _getFiberPtrId();
@@ -185,7 +188,7 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void Sleep(uint milliseconds);
-	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("msvcrt.dll")]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void _cexit();
 	[MethodImpl(MethodImplOptions.Unmanaged)]
