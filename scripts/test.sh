@@ -5,7 +5,8 @@ set -eu -o pipefail
 cd "$(dirname "$0")/.."
 bash scripts/install-runtime.sh
 dotnet build tests/Tests.csproj -nologo -v q
-runner=${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.x86.exe
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: *//')
+runner=${packages%/}/xunit.runner.console/2.9.3/tools/net48/xunit.console.x86.exe
 log=$(mktemp)
 rc=0
 scripts/run32 "$runner" tests/bin/Debug/net48/Tests.dll -appdomains denied -parallel none "$@" | tee "$log" || rc=$?
