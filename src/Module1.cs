@@ -2016,7 +2016,7 @@ internal partial class Module1
 							// block. The end pointer is rebuilt from its byte offset because the
 							// block may have moved.
 							long offset = (byte*)onexit_end - (byte*)onexit_start;
-							IntPtr newBlock = Marshal.ReAllocHGlobal(new IntPtr(onexit_start), new IntPtr((int)(*__pexit_list_size * 4u + 8u)));
+							IntPtr newBlock = Marshal.ReAllocHGlobal(new IntPtr(onexit_start), new IntPtr((int)(*__pexit_list_size * 4u + 16u)));
 							onexit_end = (byte*)newBlock.ToPointer() + offset;
 							onexit_start = newBlock.ToPointer();
 							*__pexit_list_size = *__pexit_list_size + 4u;
