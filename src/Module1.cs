@@ -315,64 +315,19 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void sameSign(VASEr.VASErin.Point* V, VASEr.VASErin.Point* A_1)
 	{
-		byte b;
-		if (*(double *)V > 0.0)
-		{
-			b = 1;
-		}
-		else
-		{
-			b = 0;
-		}
-		int num;
-		if (*(double *)A_1 > 0.0)
-		{
-			num = 1;
-		}
-		else
-		{
-			num = 0;
-		}
-		if (b != (byte)num)
+		if ((*(double *)V > 0.0) != (*(double *)A_1 > 0.0))
 		{
 			*(double *)V = -*(double *)V;
 		}
 		double num2 = *(double *)((IntPtr)V + 8);
-		int num4;
-		if (num2 > 0.0)
-		{
-			num4 = 1;
-		}
-		else
-		{
-			num4 = 0;
-		}
-		byte b2;
-		if (*(double *)((IntPtr)A_1 + 8) > 0.0)
-		{
-			b2 = 1;
-		}
-		else
-		{
-			b2 = 0;
-		}
-		if (num4 != b2)
+		if ((num2 > 0.0) != (*(double *)((IntPtr)A_1 + 8) > 0.0))
 		{
 			*(double *)((IntPtr)V + 8) = -num2;
 		}
 	}
 	internal static unsafe bool isZero(VASEr.VASErin.Point* V)
 	{
-		int result;
-		if (*(double *)V == 0.0 && *(double *)((IntPtr)V + 8) == 0.0)
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return (byte)result != 0;
+		return *(double *)V == 0.0 && *(double *)((IntPtr)V + 8) == 0.0;
 	}
 	internal static unsafe bool boundry(VASEr.VASErin.Point* A, VASEr.VASErin.Point* B, VASEr.VASErin.Point* C, VASEr.VASErin.Point* D)
 	{
@@ -417,17 +372,8 @@ internal partial class Module1
 	{
 		double num = *(double *)V;
 		double num2 = *(double *)((IntPtr)V + 8);
-		byte result;
 		// This is the dot product V·(A − B). The result is true only when it is strictly positive.
-		if (*(double *)A * num - num * *(double *)B + *(double *)((IntPtr)A + 8) * num2 - *(double *)((IntPtr)B + 8) * num2 > 0.0)
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return (byte)result != 0;
+		return *(double *)A * num - num * *(double *)B + *(double *)((IntPtr)A + 8) * num2 - *(double *)((IntPtr)B + 8) * num2 > 0.0;
 	}
 	/// <summary>
 	/// After this call, V·(A − B) is positive when reverse is false and non-positive when it is
@@ -438,26 +384,8 @@ internal partial class Module1
 	{
 		double num = *(double *)V;
 		double num2 = *(double *)((IntPtr)V + 8);
-		byte b;
-		if (*(double *)A * num - *(double *)B * num + *(double *)((IntPtr)A + 8) * num2 - *(double *)((IntPtr)B + 8) * num2 > 0.0)
-		{
-			b = 1;
-		}
-		else
-		{
-			b = 0;
-		}
-		bool flag = (byte)b != 0;
-		int num3;
-		if (!reverse)
-		{
-			num3 = 1;
-		}
-		else
-		{
-			num3 = 0;
-		}
-		if ((flag ? 1 : 0) == num3)
+		bool positive = *(double *)A * num - *(double *)B * num + *(double *)((IntPtr)A + 8) * num2 - *(double *)((IntPtr)B + 8) * num2 > 0.0;
+		if (positive != reverse)
 		{
 			return false;
 		}
@@ -786,16 +714,7 @@ internal partial class Module1
 	}
 	internal static unsafe bool operator_eq(std.error_condition* _Left, std.error_condition* _Right)
 	{
-		int result;
-		if (*(int*)((IntPtr)_Left + 4) == *(int*)((IntPtr)_Right + 4) && *(int*)_Left == *(int*)_Right)
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return (byte)result != 0;
+		return *(int*)((IntPtr)_Left + 4) == *(int*)((IntPtr)_Right + 4) && *(int*)_Left == *(int*)_Right;
 	}
 	internal static unsafe std.error_condition* error_condition_construct(std.error_category* cat, std.error_condition* _this, int _Errval)
 	{
@@ -805,16 +724,7 @@ internal partial class Module1
 	}
 	internal static unsafe bool error_category_equivalent(std.error_category* cat, std.error_code* _Code, int _Errval)
 	{
-		int result;
-		if ((int)cat == *(int*)((IntPtr)_Code + 4) && *(int*)_Code == _Errval)
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return (byte)result != 0;
+		return (int)cat == *(int*)((IntPtr)_Code + 4) && *(int*)_Code == _Errval;
 	}
 	/// <summary>
 	/// Clearing only resets the end pointer to the start. Capacity is kept for the next stroke.
@@ -1282,23 +1192,16 @@ internal partial class Module1
 	}
 	internal static unsafe bool DB_IsValidPlugInstance(CMultiVideoInOut* _this, byte* inData)
 	{
-		IntPtr value = (IntPtr)_this;
 		// The instance is accepted only when the field at offset 32 is set, the first word of
 		// inData equals the stored value plus one, and the mode at offset 120 is not 1.
-		if (*(int*)((IntPtr)value + 32) != 0 && *(int*)inData == *(int*)((IntPtr)value + 36) + 1 && *(int*)((IntPtr)_this + 120) != 1)
-		{
-			return true;
-		}
-		return false;
+		return *(int*)((IntPtr)_this + 32) != 0 && *(int*)inData == *(int*)((IntPtr)_this + 36) + 1 && *(int*)((IntPtr)_this + 120) != 1;
 	}
 	internal static unsafe bool DB_IsValidPlugin(CMultiVideoInOut* _this, byte* inData)
 	{
-		IntPtr value = (IntPtr)_this;
-		if (*(int*)((IntPtr)value + 32) != 0 && *(int*)inData == *(int*)((IntPtr)value + 36) + 1 && *(int*)((IntPtr)_this + 120) != 1)
+		if (*(int*)((IntPtr)_this + 32) != 0 && *(int*)inData == *(int*)((IntPtr)_this + 36) + 1 && *(int*)((IntPtr)_this + 120) != 1)
 		{
 			DB_SetIsValid(_this, true);
-			sbyte* ptr = (sbyte*)((IntPtr)_this + 125);
-			*ptr = 1;
+			*(sbyte*)((IntPtr)_this + 125) = 1;
 			// Textures are freed while the instance is marked valid, so they are rebuilt for this
 			// instance.
 			DB_FreeAllTextures(_this);
@@ -1319,18 +1222,9 @@ internal partial class Module1
 		{
 			b = 3;
 		}
-		else
+		else if ((inCurrentDisplayFormat & 8388608u) != 0u)
 		{
-			byte b2;
-			if ((inCurrentDisplayFormat & 8388608u) == 0u)
-			{
-				b2 = b;
-			}
-			else
-			{
-				b2 = 2;
-			}
-			b = b2;
+			b = 2;
 		}
 		// Textures are dropped only when the mode actually changes, so repeated calls with the
 		// same format cost nothing.
@@ -1371,13 +1265,11 @@ internal partial class Module1
 	}
 	internal static unsafe void DB_MarkValid(CMultiVideoInOut* _this)
 	{
-		sbyte* ptr = (sbyte*)((IntPtr)_this + 125);
-		*ptr = 1;
+		*(sbyte*)((IntPtr)_this + 125) = 1;
 	}
 	internal static unsafe void DB_MarkInvalid(CMultiVideoInOut* _this)
 	{
-		sbyte* ptr = (sbyte*)((IntPtr)_this + 125);
-		*ptr = 0;
+		*(sbyte*)((IntPtr)_this + 125) = 0;
 	}
 	internal static unsafe byte ImageBuffer_HasFormatChanged_WithFlags(ImageBuffer* inImageBuffer, IBFormatInfo* inFormatInfo, uint inIBMapFlags)
 	{
@@ -1429,16 +1321,14 @@ internal partial class Module1
 		// falls back to the unflagged check.
 		if (inForceFormat != 0u)
 		{
-			byte b;
 			if (*(int*)((IntPtr)inImageBuffer + 16) == *(int*)((IntPtr)inFormatInfo + 4) && *(int*)((IntPtr)inImageBuffer + 20) == *(int*)((IntPtr)inFormatInfo + 8) && *(int*)((IntPtr)inImageBuffer + 12) == inForceBitDepth && *(int*)((IntPtr)inImageBuffer + 24) == (int)inForceFormat)
 			{
-				b = 0;
+				result = 0;
 			}
 			else
 			{
-				b = 1;
+				result = 1;
 			}
-			result = b;
 		}
 		else
 		{
@@ -1552,19 +1442,9 @@ internal partial class Module1
 				VidColorFill_C(img1, inColorRef);
 				b = 1;
 			}
-			byte b3;
 			// The flag at offset 48 is cleared only when the colour's top byte is 0xFF, and set
 			// for any lower alpha.
-			if ((inColorRef & 4278190080u) == 4278190080u)
-			{
-				b3 = 0;
-			}
-			else
-			{
-				b3 = 1;
-			}
-			byte b4 = b3;
-			*(byte*)((IntPtr)value + 48) = b4;
+			*(byte*)((IntPtr)value + 48) = (byte)((inColorRef & 4278190080u) == 4278190080u ? 0 : 1);
 			result = b;
 		}
 		else
@@ -1581,36 +1461,9 @@ internal partial class Module1
 	}
 	internal static bool IsNativeEntryDll()
 	{
-		int result;
-		int num;
 		// An unset reason counts as a native entry. Otherwise the process attach (1) and detach
 		// (0) reasons count as non-native.
-		if (__native_dllmain_reason == uint.MaxValue)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		if ((byte)num == 0)
-		{
-			result = 1;
-		}
-		else
-		{
-			int num2;
-			if ((byte)(__native_dllmain_reason == 1u ? 1 : 0) == 0 && (byte)(__native_dllmain_reason == 0u ? 1 : 0) == 0)
-			{
-				num2 = 1;
-			}
-			else
-			{
-				num2 = 0;
-			}
-			result = (num2);
-		}
-		return (byte)result != 0;
+		return __native_dllmain_reason == uint.MaxValue || __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
 	}
 	internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
 	{
@@ -1646,18 +1499,9 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static bool NeedsInitialization()
 	{
-		int result;
 		// Work is needed if per-process init has not run, or if native init has neither run nor
 		// started.
-		if (HasPerProcess() && !defaultInitializedPerProcess || HasNative() && !defaultInitializedNative && __native_startup_state == __enative_startup_state.__uninitialized)
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return (byte)result != 0;
+		return HasPerProcess() && !defaultInitializedPerProcess || HasNative() && !defaultInitializedNative && __native_startup_state == __enative_startup_state.__uninitialized;
 	}
 	internal static bool NeedsUninitialization()
 	{
@@ -1734,17 +1578,9 @@ internal partial class Module1
 		// domain out also tears down the default domain.
 		if (initialized != 0 && Interlocked.Exchange(ref uninitialized, 1) == 0)
 		{
-			bool _flag;
-			if (Interlocked.Decrement(ref domainCount) == 0)
-			{
-				_flag = true;
-			}
-			else
-			{
-				_flag = false;
-			}
+			bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
 			UninitializeAppDomain();
-			if (_flag)
+			if (lastDomain)
 			{
 				UninitializeDefaultDomain();
 			}
@@ -1757,17 +1593,9 @@ internal partial class Module1
 	{
 		try
 		{
-			bool _flag;
-			if (Interlocked.Decrement(ref domainCount) == 0)
-			{
-				_flag = true;
-			}
-			else
-			{
-				_flag = false;
-			}
+			bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
 			UninitializeAppDomain();
-			if (_flag)
+			if (lastDomain)
 			{
 				UninitializeDefaultDomain();
 			}
@@ -1879,16 +1707,7 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static bool IsLockInitialized()
 	{
-		int result;
-		if (GetLock() == null)
-		{
-			result = 0;
-		}
-		else
-		{
-			result = 1;
-		}
-		return (byte)result != 0;
+		return GetLock() != null;
 	}
 	[DebuggerStepThrough]
 	[SecurityCritical]
@@ -1965,7 +1784,6 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe int _atexit_helper(void* func, uint* __pexit_list_size, void** ponexitend_e, void** ponexitbegin_e)
 	{
-		bool hasLock = true;
 		void* onexit_end;
 		void* onexit_start;
 		void* added = null;
@@ -1975,7 +1793,7 @@ internal partial class Module1
 		}
 		// Without the lock no handler is added and -1 is returned, the same as for a null
 		// function.
-		if (TryEnterLock() == hasLock)
+		if (TryEnterLock())
 		{
 			try
 			{
@@ -2049,13 +1867,11 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe int _initatexit_m()
 	{
-		bool flag = true;
 		int result = 0;
-		if (InitializeLock() == flag)
+		if (InitializeLock())
 		{
 			// 128 bytes hold 32 four-byte entries, which matches the list size below.
-			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			__onexitbegin_m = (void**)EncodePointer(intPtr.ToPointer());
+			__onexitbegin_m = (void**)EncodePointer(Marshal.AllocHGlobal(128).ToPointer());
 			__onexitend_m = __onexitbegin_m;
 			__exit_list_size_m = 32u;
 			result = 1;
@@ -2066,11 +1882,9 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe int _initatexit_app_domain()
 	{
-		bool flag = true;
-		if (InitializeLock() == flag)
+		if (InitializeLock())
 		{
-			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			__onexitbegin_app_domain = (void**)EncodePointer(intPtr.ToPointer());
+			__onexitbegin_app_domain = (void**)EncodePointer(Marshal.AllocHGlobal(128).ToPointer());
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32u;
 		}
