@@ -43,26 +43,26 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void NewInstance(IsadoraParameters* ip, ActorInfo* inActorInfo)
 	{
-		PluginInfo* ptr = (PluginInfo*)@new(216u);
-		*ptr = default(PluginInfo);
-		CStrokeList* ptr2 = (CStrokeList*)@new(12u);
-		*ptr2 = default(CStrokeList);
-		CStroke* ptr3 = (CStroke*)@new(68u);
-		*ptr3 = default(CStroke);
-		*(int*)((IntPtr)ptr + 208) = (int)ptr2;
-		*(int*)((IntPtr)ptr + 212) = (int)ptr3;
-		*(int*)((IntPtr)inActorInfo + 304) = (int)ptr;
+		PluginInfo* info = (PluginInfo*)@new(216u);
+		*info = default(PluginInfo);
+		CStrokeList* strokes = (CStrokeList*)@new(12u);
+		*strokes = default(CStrokeList);
+		CStroke* current = (CStroke*)@new(68u);
+		*current = default(CStroke);
+		*(int*)((IntPtr)info + 208) = (int)strokes;
+		*(int*)((IntPtr)info + 212) = (int)current;
+		*(int*)((IntPtr)inActorInfo + 304) = (int)info;
 	}
 	/// <summary>
 	/// Frees the instance that NewInstance made. An actor info with no instance is left alone.
 	/// </summary>
 	internal static unsafe void ReleaseResources(IsadoraParameters* ip, ActorInfo* inActorInfo)
 	{
-		int num = *(int*)((IntPtr)inActorInfo + 304);
-		if (num != 0)
+		int info = *(int*)((IntPtr)inActorInfo + 304);
+		if (info != 0)
 		{
 			DeleteStrokes(ip, inActorInfo);
-			delete((void*)num);
+			delete((void*)info);
 			*(int*)((IntPtr)inActorInfo + 304) = 0;
 		}
 	}

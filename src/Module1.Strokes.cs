@@ -45,11 +45,11 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void* vector_copy_storage(void* dest, void* src, int elementSize)
 	{
-		uint num = (uint)(*(int*)((IntPtr)src + 4) - *(int*)src);
-		void* block = num != 0u ? @new(num) : null;
+		uint bytes = (uint)(*(int*)((IntPtr)src + 4) - *(int*)src);
+		void* block = bytes != 0u ? @new(bytes) : null;
 		*(int*)dest = (int)block;
-		*(int*)((IntPtr)dest + 4) = (int)block + (int)num;
-		*(int*)((IntPtr)dest + 8) = (int)block + (int)num;
+		*(int*)((IntPtr)dest + 4) = (int)block + (int)bytes;
+		*(int*)((IntPtr)dest + 8) = (int)block + (int)bytes;
 		return block;
 	}
 	internal static unsafe void CStroke_CopyConstruct(CStroke* dest, CStroke* src)
@@ -78,7 +78,7 @@ internal partial class Module1
 		vector_color_destroy((std.vector_color*)((IntPtr)_this + 20));
 		vector_double_destroy((std.vector_double*)((IntPtr)_this + 32));
 	}
-	internal static unsafe VASEr.Vec2* _Copy_opt(VASEr.Vec2* _First, VASEr.Vec2* _Last, VASEr.Vec2* _Dest, std.allocator_vec2* _Al, std._Nonscalar_ptr_iterator_tag _unnamed_004)
+	internal static unsafe VASEr.Vec2* _Copy_opt(VASEr.Vec2* _First, VASEr.Vec2* _Last, VASEr.Vec2* _Dest, std.allocator_vec2* _Al, std._Nonscalar_ptr_iterator_tag _IteratorTag)
 	{
 		for (; _First != _Last; _First++, _Dest++)
 		{

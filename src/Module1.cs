@@ -309,18 +309,18 @@ internal partial class Module1
 		*(double *)V = -num;
 	}
 	/// <summary>
-	/// Each component of V is flipped so that its sign matches the same component of A_1. Zero
-	/// counts as non-positive on both sides, so a zero component in A_1 forces V's component to be
+	/// Each component of V is flipped so that its sign matches the same component of A. Zero
+	/// counts as non-positive on both sides, so a zero component in A forces V's component to be
 	/// ≤ 0.
 	/// </summary>
-	internal static unsafe void sameSign(VASEr.VASErin.Point* V, VASEr.VASErin.Point* A_1)
+	internal static unsafe void sameSign(VASEr.VASErin.Point* V, VASEr.VASErin.Point* A)
 	{
-		if ((*(double *)V > 0.0) != (*(double *)A_1 > 0.0))
+		if ((*(double *)V > 0.0) != (*(double *)A > 0.0))
 		{
 			*(double *)V = -*(double *)V;
 		}
 		double num2 = *(double *)((IntPtr)V + 8);
-		if ((num2 > 0.0) != (*(double *)((IntPtr)A_1 + 8) > 0.0))
+		if ((num2 > 0.0) != (*(double *)((IntPtr)A + 8) > 0.0))
 		{
 			*(double *)((IntPtr)V + 8) = -num2;
 		}
@@ -761,11 +761,11 @@ internal partial class Module1
 			*(int*)((IntPtr)ptr + 212) = 0;
 		}
 	}
-	internal static unsafe sbyte* TranslatePlugInRuntimeError(IsadoraParameters* A_0, ActorInfo* A_1)
+	internal static unsafe sbyte* TranslatePlugInRuntimeError(IsadoraParameters* ip, ActorInfo* inActorInfo)
 	{
 		return runtime_error;
 	}
-	internal static unsafe void GetActorInfo(void* _unnamed_0, ActorInfo* outActorParams)
+	internal static unsafe void GetActorInfo(void* ip, ActorInfo* outActorParams)
 	{
 		*(int*)((IntPtr)outActorParams + 24) = version_num;
 		*(int*)(outActorParams) = 1986618469;
@@ -1115,17 +1115,17 @@ internal partial class Module1
 		uint num = (uint)((_Last - _First) * 4);
 		return (float*)((byte*)memmove((void*)_Dest, (void*)_First, num) + num);
 	}
-	internal static unsafe float* _Uninit_copy_float(float* _First, float* _Last, float* _Dest, std.allocator_float* _Al, float* _unnamed_004, std._Scalar_ptr_iterator_tag _unnamed_005)
+	internal static unsafe float* _Uninit_copy_float(float* _First, float* _Last, float* _Dest, std.allocator_float* _Al, float* _ValueTag, std._Scalar_ptr_iterator_tag _IteratorTag)
 	{
 		uint num = (uint)((_Last - _First) * 4);
 		return (float*)((byte*)memmove((void*)_Dest, (void*)_First, num) + num);
 	}
-	internal static unsafe double* _Uninit_copy_double(double* _First, double* _Last, double* _Dest, std.allocator_double* _Al, double* _unnamed_004, std._Scalar_ptr_iterator_tag _unnamed_005)
+	internal static unsafe double* _Uninit_copy_double(double* _First, double* _Last, double* _Dest, std.allocator_double* _Al, double* _ValueTag, std._Scalar_ptr_iterator_tag _IteratorTag)
 	{
 		uint num = (uint)((_Last - _First) * 8);
 		return (double*)((byte*)memmove((void*)_Dest, (void*)_First, num) + num);
 	}
-	internal static unsafe void do_Rotate(float* _First, float* _Mid, float* _Last, int* _unnamed_003, float* _unnamed_004)
+	internal static unsafe void do_Rotate(float* _First, float* _Mid, float* _Last, int* _DistanceTag, float* _ValueTag)
 	{
 		// This rotates [_First,_Last) left by shift positions in place, using cycles. The loop
 		// below computes gcd(count, shift), which is the number of independent cycles. For
@@ -1181,7 +1181,7 @@ internal partial class Module1
 			while (num > 0);
 		}
 	}
-	internal static unsafe float* _Copy_float_scalar(float* _First, float* _Last, float* _Dest, std.allocator_float* _Al, std._Scalar_ptr_iterator_tag _unnamed_004)
+	internal static unsafe float* _Copy_float_scalar(float* _First, float* _Last, float* _Dest, std.allocator_float* _Al, std._Scalar_ptr_iterator_tag _IteratorTag)
 	{
 		uint num = (uint)((_Last - _First) * 4);
 		return (float*)((byte*)memmove((void*)_Dest, (void*)_First, num) + num);
@@ -1656,34 +1656,28 @@ internal partial class Module1
 	{
 		// The handle starts with a null target. Later assignments replace the target without
 		// allocating a new handle.
-		IntPtr intPtr = (IntPtr)GCHandle.Alloc((object)null);
-		*(int*)obj = (int)intPtr.ToPointer();
+		*(int*)obj = (int)GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToPointer();
 		return obj;
 	}
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static unsafe void gcroot_Destroy(gcroot_string* obj)
 	{
-		IntPtr _a_ = new IntPtr(*(int*)obj);
-		GCHandle gCHandle = (GCHandle)_a_;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(int*)obj)).Free();
 		*(int*)obj = 0;
 	}
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static unsafe gcroot_string* gcroot_Assign(gcroot_string* obj, string text)
 	{
-		IntPtr _a_ = new IntPtr(*(int*)obj);
-		GCHandle gCHandle = (GCHandle)_a_;
-		gCHandle.Target = text;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(int*)obj));
+		handle.Target = text;
 		return obj;
 	}
 	[SecuritySafeCritical]
 	internal static unsafe string gcroot_ToString(gcroot_string* obj)
 	{
-		IntPtr _a_ = new IntPtr(*(int*)obj);
-		GCHandle gCHandle = (GCHandle)_a_;
-		return (string)gCHandle.Target;
+		return (string)GCHandle.FromIntPtr(new IntPtr(*(int*)obj)).Target;
 	}
 	[DebuggerStepThrough]
 	[SecurityCritical]
@@ -1691,8 +1685,7 @@ internal partial class Module1
 	{
 		if (lockHandle != null)
 		{
-			IntPtr _a_ = new IntPtr(lockHandle);
-			return (ValueType)GCHandle.FromIntPtr(_a_);
+			return GCHandle.FromIntPtr(new IntPtr(lockHandle));
 		}
 		return null;
 	}
