@@ -32,7 +32,7 @@ internal partial class Module1
 		}
 		if (first != null)
 		{
-			deleteStroke(_this, first, last);
+			destroy_strokes(_this, first, last);
 			delete((void*)first);
 		}
 		*(int*)_this = (int)block;

@@ -613,7 +613,7 @@ internal partial class Module1
 		vah_add_vertex(core, P2, c2, trans2);
 		vah_add_vertex(core, P3, c3, trans3);
 	}
-	internal static unsafe VASEr.VASErin.st_knife_cut* st_knife_cut_st_knife_cut(VASEr.VASErin.st_knife_cut* _this)
+	internal static unsafe VASEr.VASErin.st_knife_cut* st_knife_cut_Construct(VASEr.VASErin.st_knife_cut* _this)
 	{
 		*(double *)_this = 0.0;
 		*(double *)((IntPtr)_this + 8) = 0.0;
@@ -633,7 +633,7 @@ internal partial class Module1
 		*(double *)((IntPtr)_this + 128 + 56) = 0.0;
 		return _this;
 	}
-	internal static unsafe VASEr.VASErin.st_polyline* st_polyline_st_polyline(VASEr.VASErin.st_polyline* _this)
+	internal static unsafe VASEr.VASErin.st_polyline* st_polyline_Construct(VASEr.VASErin.st_polyline* _this)
 	{
 		*(double *)_this = 0.0;
 		*(double *)((IntPtr)_this + 8) = 0.0;
@@ -655,7 +655,7 @@ internal partial class Module1
 		*(double *)((IntPtr)_this + 144 + 8) = 0.0;
 		return _this;
 	}
-	internal static unsafe VASEr.VASErin.st_polyline* st_polyline_st_polyline(VASEr.VASErin.st_polyline* _this, VASEr.VASErin.st_polyline* _Right)
+	internal static unsafe VASEr.VASErin.st_polyline* st_polyline_CopyConstruct(VASEr.VASErin.st_polyline* _this, VASEr.VASErin.st_polyline* _Right)
 	{
 		*(double *)_this = *(double *)_Right;
 		*(double *)((IntPtr)_this + 8) = *(double *)((IntPtr)_Right + 8);
@@ -685,7 +685,7 @@ internal partial class Module1
 		*(sbyte *)((IntPtr)_this + 165) = *(sbyte*)((IntPtr)_Right + 165);
 		return _this;
 	}
-	internal static unsafe VASEr.VASErin.st_anchor* st_anchor_st_anchor(VASEr.VASErin.st_anchor* _this)
+	internal static unsafe VASEr.VASErin.st_anchor* st_anchor_Construct(VASEr.VASErin.st_anchor* _this)
 	{
 		*(double *)_this = 0.0;
 		*(double *)((IntPtr)_this + 8) = 0.0;
@@ -703,7 +703,7 @@ internal partial class Module1
 		// 168-byte stride from offset 152.
 		do
 		{
-			st_polyline_st_polyline((VASEr.VASErin.st_polyline*)ptr);
+			st_polyline_Construct((VASEr.VASErin.st_polyline*)ptr);
 			ptr = (void*)((IntPtr)ptr + 168);
 			num2--;
 		}
@@ -1053,7 +1053,7 @@ internal partial class Module1
 			*(int*)((IntPtr)_this + 8) = 0;
 		}
 	}
-	internal static unsafe void deleteStroke(std.vector_stroke* _this, CStroke* _First, CStroke* _Last)
+	internal static unsafe void destroy_strokes(std.vector_stroke* _this, CStroke* _First, CStroke* _Last)
 	{
 		CStroke* ptr = _First;
 		if (_First != _Last)
@@ -1072,7 +1072,7 @@ internal partial class Module1
 		{
 			Orphan_all((std._Container_base0*)_this);
 			// Each stroke's own vectors are destroyed before the shared block is deleted.
-			deleteStroke(_this, (CStroke*)(*(int*)_this), (CStroke*)(*(int*)((IntPtr)_this + 4)));
+			destroy_strokes(_this, (CStroke*)(*(int*)_this), (CStroke*)(*(int*)((IntPtr)_this + 4)));
 			delete((void*)*(int*)_this);
 			*(int*)_this = 0;
 			*(int*)((IntPtr)_this + 4) = 0;

@@ -132,19 +132,19 @@ public unsafe class DrawingTests
 	public void PolylineRecords()
 	{
 		byte* cut = Filled(192);
-		Module1.st_knife_cut_st_knife_cut((st_knife_cut*)cut);
+		Module1.st_knife_cut_Construct((st_knife_cut*)cut);
 		Assert.True(Zero(cut, 0, 64) && Zero(cut, 128, 192));
 		Assert.Equal(65, cut[64]);
 
 		byte* line = Filled(168);
-		Module1.st_polyline_st_polyline((st_polyline*)line);
+		Module1.st_polyline_Construct((st_polyline*)line);
 		Assert.True(Zero(line, 0, 112) && Zero(line, 128, 160));
 		byte* source = Filled(168), copy = Zeroed(168);
-		Module1.st_polyline_st_polyline((st_polyline*)copy, (st_polyline*)source);
+		Module1.st_polyline_CopyConstruct((st_polyline*)copy, (st_polyline*)source);
 		for (int i = 0; i < 166; i++) Assert.Equal((i >= 123 && i < 128) ? 0 : source[i], copy[i]);
 
 		byte* anchor = Filled(696);
-		Module1.st_anchor_st_anchor((st_anchor*)anchor);
+		Module1.st_anchor_Construct((st_anchor*)anchor);
 		Assert.True(Zero(anchor, 0, 48) && Zero(anchor, 120, 152));
 		for (int k = 0; k < 3; k++) Assert.True(Zero(anchor, 152 + 168 * k, 152 + 168 * k + 112));
 		vertex_array_holder* h = (vertex_array_holder*)(anchor + 656);
