@@ -480,7 +480,7 @@ internal partial class Module1
 			// arrays are tightly packed.
 			glVertexPointer(2, 5126u, 0, (void*)*(int*)((IntPtr)vah + 12));
 			glColorPointer(4, 5126u, 0, (void*)*(int*)((IntPtr)vah + 24));
-			glDrawArrays(unchecked((uint)(*(int*)((IntPtr)vah + 4))), 0, *(int*)vah);
+			glDrawArrays((uint)*(int*)((IntPtr)vah + 4), 0, *(int*)vah);
 		}
 	}
 	/// <summary>
@@ -494,12 +494,12 @@ internal partial class Module1
 		double num = w - (int)w;
 		if (w >= 0.0 && w < 1.0)
 		{
-			*t = 0.050000000000000003;
+			*t = 0.05;
 			*R = 0.768;
 		}
 		else if (w >= 1.0 && w < 2.0)
 		{
-			*t = num * 0.33000000000000002 + 0.050000000000000003;
+			*t = num * 0.33 + 0.05;
 			*R = num * 0.312 + 0.768;
 		}
 		else if (w >= 2.0 && w < 3.0)
@@ -539,15 +539,15 @@ internal partial class Module1
 		float num2 = (float)num;
 		if (num2 <= 2.52f)
 		{
-			result = (float)(0.60000002384185791 / num);
+			result = (float)(0.6f / num);
 		}
-		else if (num2 <= 4.3299999f)
+		else if (num2 <= 4.33f)
 		{
-			result = (float)(2.7999999523162842 / num);
+			result = (float)(2.8f / num);
 		}
 		else
 		{
-			result = (float)(4.1999998092651367 / num);
+			result = (float)(4.2f / num);
 		}
 		return result;
 	}
@@ -1457,7 +1457,7 @@ internal partial class Module1
 	{
 		// The alpha replaces the top byte. Any top byte already present in inRGBColor is
 		// discarded.
-		return VidColorFillColorRef(inHasFastMath, img1, (uint)((uint)inAlpha << 24) | inRGBColor & 16777215u);
+		return VidColorFillColorRef(inHasFastMath, img1, (uint)inAlpha << 24 | inRGBColor & 16777215u);
 	}
 	internal static bool IsNativeEntryDll()
 	{
@@ -1493,7 +1493,7 @@ internal partial class Module1
 	internal static unsafe int DoNothing(void* cookie)
 	{
 		// The return value is always 0.
-		GC.KeepAlive((object)int.MaxValue);
+		GC.KeepAlive(int.MaxValue);
 		return 0;
 	}
 	[SecuritySafeCritical]
